@@ -102,7 +102,7 @@ public class AdWebViewMenu : MonoBehaviour
 					
 					PlayerPrefs.SetString("AnswerReview","NoReviw");
 					
-					GameObject.Find("BtnManager").SendMessage("MenuUnDisp");
+					GameObject.Find("BtnManager").SendMessage("MenuOff");
 				}
 				
 				if(Hname=="pop3_btn_2")
@@ -251,7 +251,7 @@ public class AdWebViewMenu : MonoBehaviour
 	/// </summary>
 	void Review(){
 		PlayerPrefs.SetString("AnswerReview", "ReviewOK");
-		GameObject.Find("BtnManager").SendMessage("MenuUnDisp");
+		GameObject.Find("BtnManager").SendMessage("MenuOff");
 		hint_review_pop_base.transform.position=new Vector3(hint_review_pop_BasePos.x, hint_review_pop_BasePos.y, hint_review_pop_BasePos.z);
 		
 		Application.OpenURL(PlayerPrefs.GetString("reviewurl"));

@@ -275,7 +275,7 @@ public class UiManager : MonoBehaviour {
             }
 
     		// Stage 20 sends Fadeout 3 instead of 2.
-    		if(StageNo == 20){
+    		else if(StageNo == 20){
 				NewFadein.SendMessage("Fadeout",3);
 			
 			}else{

@@ -95,6 +95,8 @@ static class Scene
 				back.BM = s.BM;
 				back.Manager = s.Manager;
 			}
+			s.Close = GameObject.Find("UpScreenCloseBtn");
+			s.ItemClose = GameObject.Find("ItemUpScreenCloseBtn");
 			for (int i = 1; i <= 5; i++)
 			{
 				Sprite("UseItemBox" + i, "item_box_off", 80 + 120 * (i - 1), 60, -50, 100, 100);
@@ -141,7 +143,7 @@ static class Scene
 
 			room(s);
 		});
-		Host.Frame();
+		Host.Run(0.2f);
 		return s;
 	}
 }
@@ -149,17 +151,19 @@ static class Scene
 class Stage
 {
 	public AdManager AM;
-	public GameObject Manager, StageManager, Bg1, Bg2, Bg3, Gimmic, GimmicItem, Door, Exit, Joint;
+	public GameObject Manager, StageManager, Bg1, Bg2, Bg3, Gimmic, GimmicItem, Door, Exit, Joint, Close, ItemClose;
 	public ItemManager IM;
 	public BtnManager BM;
 	public UiManager UM;
 
 	/// <summary>The stage's Manager script, joined to BtnManager, UiManager, ItemManager and the door as the scene joins them.</summary>
-	public T Script<T>() where T : MonoBehaviour
+	public T Script<T>() where T : MonoBehaviour { return (T)Script(typeof(T)); }
+
+	public Component Script(System.Type type)
 	{
-		T m = Manager.Add<T>();
+		Component m = Manager.AddComponent(type);
 		foreach (var (field, value) in new (string, object)[] { ("BM", BM), ("UM", UM), ("IM", IM), ("DoorObj", Door) })
-			typeof(T).GetField(field).SetValue(m, value);
+			type.GetField(field).SetValue(m, value);
 		return m;
 	}
 
