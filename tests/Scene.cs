@@ -14,30 +14,13 @@ static class Scene
 {
 	static Scene() { Host.Proxy = GameServer.Start(); }
 
-	/// <summary>An object at a position (an offset from its parent, if any), tappable over w x h when w > 0.</summary>
-	public static GameObject Make(string name, float x, float y, float z = 0, float w = 0, float h = 0, GameObject parent = null)
-	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
-		go.transform.localPosition = new Vector3(x, y, z);
-		if (w > 0) go.AddComponent<BoxCollider>().size = new Vector3(w, h, 1);
-		return go;
-	}
-
-	public static tk2dSprite Sprite(string name, string sprite, float x, float y, float z = 0, float w = 0, float h = 0, GameObject parent = null)
-	{
-		tk2dSprite s = Make(name, x, y, z, w, h, parent).AddComponent<tk2dSprite>();
-		s.SetSprite(sprite);
-		s.renderer.size = new Vector3(w, h, 0);
-		return s;
-	}
-
 	public static T Add<T>(this GameObject go) where T : Component { return go.AddComponent<T>(); }
 
 	public static void Reset()
 	{
 		Host.Reset();
 		lock (GameServer.Received) GameServer.Received.Clear();
+		GameServer.Settings = null;
 	}
 
 	public static string[] Posted(string file)
@@ -47,7 +30,7 @@ static class Scene
 
 	public static GameObject Camera()
 	{
-		GameObject cam = Make("Camera", 320, 480, -500);
+		GameObject cam = Host.Make("Camera", 320, 480, -500);
 		cam.tag = "MainCamera";
 		cam.Add<Camera>();
 		cam.Add<UICamera>();
@@ -65,33 +48,33 @@ static class Scene
 		Host.Build("st" + n, () =>
 		{
 			Camera();
-			s.AM = Make("Ad", 0, 0).Add<AdManager>();
-			s.Manager = Make("Manager", 0, 0);
-			s.IM = Make("ItemManager", 0, 0).Add<ItemManager>();
+			s.AM = Host.Make("Ad", 0, 0).Add<AdManager>();
+			s.Manager = Host.Make("Manager", 0, 0);
+			s.IM = Host.Make("ItemManager", 0, 0).Add<ItemManager>();
 			s.IM.ItemSpriteName = items;
-			s.BM = Make("BtnManager", 0, 0).Add<BtnManager>();
-			s.UM = Make("UiManager", 0, 0).Add<UiManager>();
-			s.StageManager = Make("StageManager", 0, 0);
+			s.BM = Host.Make("BtnManager", 0, 0).Add<BtnManager>();
+			s.UM = Host.Make("UiManager", 0, 0).Add<UiManager>();
+			s.StageManager = Host.Make("StageManager", 0, 0);
 			s.StageManager.Add<StageManager>();
 
-			s.Bg1 = Make("Bg1", 320, 480, 10);
-			s.Bg2 = Make("Bg2", -320, 480, 10);
-			s.Bg3 = Make("Bg3", 960, 480, 10);
-			Make("BgCenterLeftWallOff", 0, 0);
-			Make("BgCenterRightWallOff", 0, 0);
-			s.Gimmic = Make("Gimmic", 0, 0);
-			s.GimmicItem = Make("GimmicItem", 0, 0);
+			s.Bg1 = Host.Make("Bg1", 320, 480, 10);
+			s.Bg2 = Host.Make("Bg2", -320, 480, 10);
+			s.Bg3 = Host.Make("Bg3", 960, 480, 10);
+			Host.Make("BgCenterLeftWallOff", 0, 0);
+			Host.Make("BgCenterRightWallOff", 0, 0);
+			s.Gimmic = Host.Make("Gimmic", 0, 0);
+			s.GimmicItem = Host.Make("GimmicItem", 0, 0);
 
-			s.Exit = Make("ClearObj", 0, 150, -1, 120, 240, s.Bg1);
+			s.Exit = Host.Make("ClearObj", 0, 150, -1, 120, 240, s.Bg1);
 			s.Exit.collider.enabled = false;
 			Clear clear = s.Exit.Add<Clear>();
 			clear.StageManagerObj = s.StageManager;
-			s.Door = Sprite("Door", "door", 0, 150, -2, 120, 240, s.Bg1).gameObject;
+			s.Door = Host.Sprite("Door", "door", 0, 150, -2, 120, 240, s.Bg1).gameObject;
 			s.Door.Add<Door>().ClearObj = s.Exit;
 
 			foreach (string close in new[] { "UpScreenCloseBtn", "ItemUpScreenCloseBtn" })
 			{
-				BackBtn back = Make(close, 590, close == "UpScreenCloseBtn" ? 900 : 800, -60, 80, 80).Add<BackBtn>();
+				BackBtn back = Host.Make(close, 590, close == "UpScreenCloseBtn" ? 900 : 800, -60, 80, 80).Add<BackBtn>();
 				back.BM = s.BM;
 				back.Manager = s.Manager;
 			}
@@ -99,45 +82,45 @@ static class Scene
 			s.ItemClose = GameObject.Find("ItemUpScreenCloseBtn");
 			for (int i = 1; i <= 5; i++)
 			{
-				Sprite("UseItemBox" + i, "item_box_off", 80 + 120 * (i - 1), 60, -50, 100, 100);
-				Sprite("UseItem" + i, "", 80 + 120 * (i - 1), 60, -51, 100, 100);
+				Host.Sprite("UseItemBox" + i, "item_box_off", 80 + 120 * (i - 1), 60, -50, 100, 100);
+				Host.Sprite("UseItem" + i, "", 80 + 120 * (i - 1), 60, -51, 100, 100);
 			}
-			Make("BtnLeft", 40, 480, -50, 80, 80).Add<UISprite>();
-			Make("BtnRight", 600, 480, -50, 80, 80).Add<UISprite>();
-			Make("BtnMenu", 50, 900, -50, 80, 80);
-			Make("btn_hint", 150, 900, -50, 80, 80);
-			Make("btn_home", 250, 900, -50, 80, 80);
-			Make("btn_twitter", 350, 900, -50, 80, 80);
+			Host.Make("BtnLeft", 40, 480, -50, 80, 80).Add<UISprite>();
+			Host.Make("BtnRight", 600, 480, -50, 80, 80).Add<UISprite>();
+			Host.Make("BtnMenu", 50, 900, -50, 80, 80);
+			Host.Make("btn_hint", 150, 900, -50, 80, 80);
+			Host.Make("btn_home", 250, 900, -50, 80, 80);
+			Host.Make("btn_twitter", 350, 900, -50, 80, 80);
 
-			GameObject menu = Make("Menu", 320, 480, -100);
-			Sprite("MenuStageNum", "", 0, 300, -1, 0, 0, menu);
-			Make("btn_help", 0, 100, -1, 200, 80, menu);
-			Make("btn_close", 320, 200, -110, 200, 80);
-			GameObject help = Make("Help", 320, 480, -120);
-			Sprite("Tutorial", "tutrial_01", 0, 0, -1, 0, 0, help);
-			Make("TutorialLeft", -240, 0, -2, 80, 80, help);
-			Make("TutorialRight", 240, 0, -2, 80, 80, help);
-			Make("TutorialCloseBtn", 240, 400, -2, 80, 80, help);
+			GameObject menu = Host.Make("Menu", 320, 480, -100);
+			Host.Sprite("MenuStageNum", "", 0, 300, -1, 0, 0, menu);
+			Host.Make("btn_help", 0, 100, -1, 200, 80, menu);
+			Host.Make("btn_close", 320, 200, -110, 200, 80);
+			GameObject help = Host.Make("Help", 320, 480, -120);
+			Host.Sprite("Tutorial", "tutrial_01", 0, 0, -1, 0, 0, help);
+			Host.Make("TutorialLeft", -240, 0, -2, 80, 80, help);
+			Host.Make("TutorialRight", 240, 0, -2, 80, 80, help);
+			Host.Make("TutorialCloseBtn", 240, 400, -2, 80, 80, help);
 
-			Make("HintCloseBtn", 2000, 2000, -130, 100, 100).Add<AdWebViewMenu>();
-			GameObject pop = Make("hint_review_pop", 2000, -2000, -140);
+			Host.Make("HintCloseBtn", 2000, 2000, -130, 100, 100).Add<AdWebViewMenu>();
+			GameObject pop = Host.Make("hint_review_pop", 2000, -2000, -140);
 			for (int p = 1; p <= 3; p++)
 			{
-				GameObject page = Make("pop" + p, 0, 0, 0, 0, 0, pop);
-				for (int b = 1; b <= 3; b++) Make("pop" + p + "_btn_" + b, -200 + 200 * (b - 1), -100, -1, 150, 80, page);
+				GameObject page = Host.Make("pop" + p, 0, 0, 0, 0, 0, pop);
+				for (int b = 1; b <= 3; b++) Host.Make("pop" + p + "_btn_" + b, -200 + 200 * (b - 1), -100, -1, 150, 80, page);
 			}
-			Make("btn_hrp_close", 250, 250, -1, 80, 80, pop);
+			Host.Make("btn_hrp_close", 250, 250, -1, 80, 80, pop);
 
-			GameObject tweet = Make("TweetpopUp", 320, 150, -150);
-			Make("tweet_btn", -100, 0, -1, 150, 80, tweet);
-			Make("tweet_close_btn", 100, 0, -1, 150, 80, tweet);
-			s.Joint = Make("Joint", 320, 480, -200);
+			GameObject tweet = Host.Make("TweetpopUp", 320, 150, -150);
+			Host.Make("tweet_btn", -100, 0, -1, 150, 80, tweet);
+			Host.Make("tweet_close_btn", 100, 0, -1, 150, 80, tweet);
+			s.Joint = Host.Make("Joint", 320, 480, -200);
 			clear.JointObj = s.Joint;
-			Sprite("JointStageNum", "", 0, 200, -1, 0, 0, s.Joint);
-			Make("btn_next", -200, -200, -1, 150, 80, s.Joint);
-			Make("btn_retry", 0, -200, -1, 150, 80, s.Joint);
-			Make("btn_select", 200, -200, -1, 150, 80, s.Joint);
-			tk2dSprite fade = Sprite("NewFadeinAnime", "fade", 320, 480, -300);
+			Host.Sprite("JointStageNum", "", 0, 200, -1, 0, 0, s.Joint);
+			Host.Make("btn_next", -200, -200, -1, 150, 80, s.Joint);
+			Host.Make("btn_retry", 0, -200, -1, 150, 80, s.Joint);
+			Host.Make("btn_select", 200, -200, -1, 150, 80, s.Joint);
+			tk2dSprite fade = Host.Sprite("NewFadeinAnime", "fade", 320, 480, -300);
 			fade.color = new Color(0, 0, 0, 0);
 			fade.gameObject.Add<NewFadein>().StageManagerObj = s.StageManager;
 
@@ -170,7 +153,7 @@ class Stage
 	/// <summary>Something on the first wall, at an offset from the room's centre.</summary>
 	public GameObject Wall(string name, float x, float y, float w = 80, float h = 80)
 	{
-		return Scene.Sprite(name, name, x, y, -3, w, h, Bg1).gameObject;
+		return Host.Sprite(name, name, x, y, -3, w, h, Bg1).gameObject;
 	}
 
 	/// <summary>A gimmick: its spot on the wall and its full-screen zoomed view (off screen until zoomed), which holds the children.</summary>
@@ -182,19 +165,19 @@ class Stage
 
 	public GameObject ZoomOnly(string name)
 	{
-		return Scene.Make(name, 2000 + 700 * Gimmic.transform.childCount, 480, -10, 640, 960, Gimmic);
+		return Host.Make(name, 2000 + 700 * Gimmic.transform.childCount, 480, -10, 640, 960, Gimmic);
 	}
 
 	/// <summary>An item's close-up view, named by its sprite (off screen until its slot is opened).</summary>
 	public GameObject CloseUp(string sprite)
 	{
-		return Scene.Make(sprite, -2000 - 700 * GimmicItem.transform.childCount, 480, -20, 0, 0, GimmicItem);
+		return Host.Make(sprite, -2000 - 700 * GimmicItem.transform.childCount, 480, -20, 0, 0, GimmicItem);
 	}
 
 	/// <summary>A child of a zoomed view or close-up, at an offset from its centre.</summary>
 	public static GameObject In(GameObject view, string name, float x, float y, float w = 80, float h = 80)
 	{
-		return Scene.Make(name, x, y, -1, w, h, view);
+		return Host.Make(name, x, y, -1, w, h, view);
 	}
 
 	public tk2dSprite Slot(int n) { return GameObject.Find("UseItem" + n).GetComponent<tk2dSprite>(); }

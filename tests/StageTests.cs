@@ -15,7 +15,7 @@ public class StageTests
 			s.Wall("Item1", -200, 200);
 			s.Wall("Item2", 200, 200);
 			m.VineKnifeSprite = s.Wall("BgVineKnife", -200, -100, 100, 100).GetComponent<tk2dSprite>();
-			m.KnifeEffectSprite = Scene.Sprite("KnifeEffect", "effect", -200, -100, -4, 0, 0, s.Bg1);
+			m.KnifeEffectSprite = Host.Sprite("KnifeEffect", "effect", -200, -100, -4, 0, 0, s.Bg1);
 			s.Wall("Branch1", 200, -100);
 			m.BtnSprite = s.Wall("Btn", 0, -300).GetComponent<tk2dSprite>();
 			foreach (string item in s.IM.ItemSpriteName) s.CloseUp(item);

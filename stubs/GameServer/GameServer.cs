@@ -16,6 +16,8 @@ public static class GameServer
 {
 	/// <summary>What was posted, by file name, in order.</summary>
 	public static readonly List<KeyValuePair<string, Dictionary<string, string>>> Received = new List<KeyValuePair<string, Dictionary<string, string>>>();
+	/// <summary>The settings document served; null: the data file beside this one.</summary>
+	public static string Settings;
 	static TcpListener listener;
 
 	/// <summary>Starts once on the port given (0: any free one) and returns its address, for Host.Proxy.</summary>
@@ -76,7 +78,7 @@ public static class GameServer
 				text = "OK";
 				break;
 			case "setting.xml":
-				text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "setting.xml"));
+				text = Settings ?? File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "setting.xml"));
 				break;
 			default:
 				status = 404;

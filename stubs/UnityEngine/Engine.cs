@@ -317,6 +317,25 @@ namespace UnityEngine
 			finally { Engine.EndBuilding(); }
 		}
 
+		/// <summary>An object at a position (an offset from its parent, if any), tappable over w x h when w > 0.</summary>
+		public static GameObject Make(string name, float x, float y, float z = 0, float w = 0, float h = 0, GameObject parent = null)
+		{
+			var go = new GameObject(name);
+			if (parent != null) go.transform.parent = parent.transform;
+			go.transform.localPosition = new Vector3(x, y, z);
+			if (w > 0) go.AddComponent<BoxCollider>().size = new Vector3(w, h, 1);
+			return go;
+		}
+
+		/// <summary>A 2D Toolkit sprite showing the named sprite, drawn (and tappable, when w > 0) over w x h.</summary>
+		public static tk2dSprite Sprite(string name, string sprite, float x, float y, float z = 0, float w = 0, float h = 0, GameObject parent = null)
+		{
+			tk2dSprite s = Make(name, x, y, z, w, h, parent).AddComponent<tk2dSprite>();
+			s.SetSprite(sprite);
+			s.renderer.size = new Vector3(w, h, 0);
+			return s;
+		}
+
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		public static void Frame() { Engine.Frame(); }
