@@ -336,6 +336,12 @@ namespace UnityEngine
 			return s;
 		}
 
+		/// <summary>Every live component of that type in the scene.</summary>
+		public static IEnumerable<T> All<T>() where T : Component
+		{
+			return Engine.Objects.SelectMany(o => o.components.OfType<T>()).Where(c => !c.destroyed).ToList();
+		}
+
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		public static void Frame() { Engine.Frame(); }
