@@ -151,15 +151,20 @@ class Stage
 	}
 
 	/// <summary>Something on the first wall, at an offset from the room's centre.</summary>
-	public GameObject Wall(string name, float x, float y, float w = 80, float h = 80)
+	public GameObject Wall(string name, float x, float y, float w = 80, float h = 80, GameObject wall = null)
 	{
-		return Host.Sprite(name, name, x, y, -3, w, h, Bg1).gameObject;
+		return Host.Sprite(name, name, x, y, -3, w, h, wall ?? Bg1).gameObject;
+	}
+
+	public tk2dSprite WallSprite(string name, float x, float y, float w = 80, float h = 80)
+	{
+		return Wall(name, x, y, w, h).GetComponent<tk2dSprite>();
 	}
 
 	/// <summary>A gimmick: its spot on the wall and its full-screen zoomed view (off screen until zoomed), which holds the children.</summary>
-	public GameObject Zoom(string name, float x = 0, float y = -200)
+	public GameObject Zoom(string name, float x = 0, float y = -200, GameObject wall = null)
 	{
-		Wall(name, x, y);
+		Wall(name, x, y, 80, 80, wall);
 		return ZoomOnly(name);
 	}
 
@@ -177,8 +182,17 @@ class Stage
 	/// <summary>A child of a zoomed view or close-up, at an offset from its centre.</summary>
 	public static GameObject In(GameObject view, string name, float x, float y, float w = 80, float h = 80)
 	{
-		return Host.Make(name, x, y, -1, w, h, view);
+		return Host.Sprite(name, name, x, y, -1, w, h, view).gameObject;
 	}
+
+	public static tk2dSprite SpriteIn(GameObject view, string name, float x, float y, float w = 80, float h = 80)
+	{
+		return In(view, name, x, y, w, h).GetComponent<tk2dSprite>();
+	}
+
+	/// <summary>The close button of the zoomed view, or of the item close-up.</summary>
+	public void Back() { Host.Tap(Close); }
+	public void ItemBack() { Host.Tap(ItemClose); }
 
 	public tk2dSprite Slot(int n) { return GameObject.Find("UseItem" + n).GetComponent<tk2dSprite>(); }
 
