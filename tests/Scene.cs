@@ -111,7 +111,7 @@ static class Scene
 			}
 			Host.Make("btn_hrp_close", 250, 250, -1, 80, 80, pop);
 
-			GameObject tweet = Host.Make("TweetpopUp", 320, 150, -150);
+			GameObject tweet = Host.Make("TweetpopUp", 320, 820, -150);
 			Host.Make("tweet_btn", -100, 0, -1, 150, 80, tweet);
 			Host.Make("tweet_close_btn", 100, 0, -1, 150, 80, tweet);
 			s.Joint = Host.Make("Joint", 320, 480, -200);

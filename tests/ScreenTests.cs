@@ -373,7 +373,7 @@ public class ScreenTests
 	[Fact]
 	public void StageManagerKeepsItsFlagsAcrossLevelsUntilStageMove()
 	{
-		Stage s = Scene.BuildStage(3, new string[0], st => st.Script<ManagerSt3>());
+		Stage s = Scene.BuildStage(3, new string[0], st => st.Script<ManagerSt4>());
 		StageManager manager = s.StageManager.GetComponent<StageManager>();
 		Assert.Equal(3, manager.StageNo);
 		s.StageManager.SendMessage("TitleSet");
