@@ -25,9 +25,9 @@ public static class Program
 			Console.WriteLine("tap " + name);
 			Host.Tap(name);
 			Host.Run(3f);
+			Console.WriteLine("level: " + Application.loadedLevelName);
 		}
 
-		Console.WriteLine("level: " + Application.loadedLevelName);
 		foreach (string key in new[] { "adEnable", "actadPackage", "hintreview", "reviewurl", "lineurl", "StartEnquete" })
 			Console.WriteLine("setting " + key + " = " + PlayerPrefs.GetString(key));
 		foreach (string key in new[] { "actadRate", "MyScore", "myHash", "os" })

@@ -1,6 +1,5 @@
 // Stand-in for 2D Toolkit (tk2dSprite, tk2dSpriteAnimator): only the members the scripts call. A sprite
 // keeps its name, colour and scale; like the real one it comes with a renderer, whose size the host sets.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dSpriteDefinition
@@ -25,12 +24,9 @@ public class tk2dSprite : MonoBehaviour
 	public Bounds GetUntrimmedBounds() { return new Bounds(Vector3.zero, renderer.size); }
 }
 
-/// <summary>Records the clips it is told to play.</summary>
+/// <summary>There are no clips: it records whether it was stopped.</summary>
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-	public readonly List<string> Played = new List<string>();
-	public bool Playing { get; private set; }
-	public void Play() { Play(""); }
-	public void Play(string name) { Played.Add(name); Playing = true; }
+	public bool Playing { get; private set; } = true;
 	public void Stop() { Playing = false; }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine
 			{
 				Component copy = clone.components.FirstOrDefault(x => x.GetType() == c.GetType()) ?? clone.AddComponent(c.GetType());
 				foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
-					f.SetValue(copy, f.GetValue(c));
+					if (!f.IsInitOnly) f.SetValue(copy, f.GetValue(c));
 			}
 			clone.transform.position = position;
 			if (original is GameObject) return clone;
@@ -188,7 +188,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public Vector3 size = Vector3.one;
-		public Bounds bounds { get { return new Bounds(transform.position, size); } }
 	}
 
 	public class BoxCollider : Collider { }

@@ -297,8 +297,6 @@ namespace UnityEngine
 			OpenedUrls.Clear();
 			SceneBuilder = null;
 			Time.time = 0;
-			Screen.width = 640;
-			Screen.height = 960;
 			Input.touching = Input.mouseDown = Input.mouseUp = Input.moved = false;
 			Input.acceleration = Vector3.zero;
 			Random.seed = 0;
@@ -341,8 +339,6 @@ namespace UnityEngine
 		{
 			return Engine.Objects.SelectMany(o => o.components.OfType<T>()).Where(c => !c.destroyed).ToList();
 		}
-
-		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		public static void Frame() { Engine.Frame(); }
 
