@@ -6,12 +6,19 @@ using UnityEngine;
 /// </summary>
 public static class TitleScene
 {
-	public static void Build()
+	/// <summary>The camera every scene has: the main camera at the screen's centre, with NGUI's UICamera.</summary>
+	public static GameObject Camera()
 	{
 		GameObject cam = Host.Make("Camera", 320, 480, -500);
 		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
+		cam.AddComponent<UnityEngine.Camera>();
 		cam.AddComponent<UICamera>();
+		return cam;
+	}
+
+	public static void Build()
+	{
+		Camera();
 		Host.Make("Ad", 0, 0).AddComponent<AdManager>();
 
 		TitleManager tm = Host.Make("TitleManager", 0, 0).AddComponent<TitleManager>();

@@ -8,8 +8,6 @@ using Xunit;
 /// </summary>
 public class PuzzleTests
 {
-	static Animation Anim(string name, GameObject parent = null) { return Host.Make(name, 0, 0, 0, 0, 0, parent).Add<Animation>(); }
-
 	[Fact]
 	public void Stage2TheKnifeCutsTheTreeAndWorksTheLever()
 	{
@@ -23,8 +21,8 @@ public class PuzzleTests
 			m.LeverKnifeObj = st.Wall("LeverKnife", 150, -100, 0, 0);
 			m.LeverKnifeObj.renderer.enabled = false;
 			m.LeverHoleObj.collider.enabled = m.LeverObj.collider.enabled = false;
-			m.LeverHoleAnime = Anim("LeverHoleAnime");
-			m.LeverKnifeAnime = Anim("LeverKnifeAnime");
+			m.LeverHoleAnime = Stage.Anim("LeverHoleAnime");
+			m.LeverKnifeAnime = Stage.Anim("LeverKnifeAnime");
 		});
 		Assert.Equal(new[] { "item_knife" }, s.Held());
 		s.Use("item_knife");
@@ -115,8 +113,8 @@ public class PuzzleTests
 		{
 			var m = st.Script<ManagerSt5>();
 			m.BtnSprite = Enumerable.Range(1, 9).Select(i => Host.Sprite("Btn" + i, "btn", -240 + 50 * i, -200, -3, 40, 40, st.Bg2)).ToArray();
-			m.SkalabeAmime = Anim("Skalabe", st.Bg2);
-			m.Skalabe2Anime = Anim("Skalabe2", st.Bg2);
+			m.SkalabeAmime = Stage.Anim("Skalabe", st.Bg2);
+			m.Skalabe2Anime = Stage.Anim("Skalabe2", st.Bg2);
 			beetle = m.SkalabeAmime.gameObject.Add<SkalabeAction>();
 			beetle2 = m.Skalabe2Anime.gameObject.Add<SkalabeAction>();
 			beetle.MG5 = beetle2.MG5 = m;
@@ -281,7 +279,7 @@ public class PuzzleTests
 			st.CloseUp("item_pocket_watch_02_s");
 			m.ClockGearObj = st.Wall("ClockGear", 150, -100);
 			m.ClockGearObj.renderer.enabled = false;
-			m.ClockGearAnime = new[] { Anim("Gear1"), Anim("Gear2") };
+			m.ClockGearAnime = new[] { Stage.Anim("Gear1"), Stage.Anim("Gear2") };
 		});
 		Host.Tap("WallPictureRight");
 		Vector2 c = Host.ScreenPoint(GameObject.Find("PictureUp"));
@@ -464,7 +462,7 @@ public class PuzzleTests
 			m.HandSprite = Enumerable.Range(1, 5).Select(i => st.WallSprite("Hand" + i, -300 + 100 * i, -50, 0, 0)).ToArray();
 			m.Item1Obj = st.Wall("Item1", 0, -300);
 			m.Item1Obj.SetActive(false);
-			m.KeyLightAnime = Anim("KeyLight", st.Bg1);
+			m.KeyLightAnime = Stage.Anim("KeyLight", st.Bg1);
 			m.KeyHoleObj = st.Wall("KeyHole", 120, 150);
 		});
 		foreach (int i in new[] { 1, 2, 3, 4, 5 }) Host.Tap("StatueBody" + i);

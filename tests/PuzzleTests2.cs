@@ -9,8 +9,6 @@ using Xunit;
 /// </summary>
 public class PuzzleTests2
 {
-	static Animation Anim(string name, GameObject parent = null) { return Host.Make(name, 0, 0, 0, 0, 0, parent).Add<Animation>(); }
-
 	static GameObject Hidden(GameObject go) { go.SetActive(false); return go; }
 
 	/// <summary>A treasure box: its zoomed view holds the lid to open its keypad, the item found inside and the cover.</summary>
@@ -45,8 +43,8 @@ public class PuzzleTests2
 			m.StatueManSprite = st.WallSprite("StatueMan", -150, 0, 0, 0);
 			m.StatueManSideObj = Hidden(st.Wall("StatueManSide", -150, 0, 0, 0));
 			m.StatueManFaceObj = Hidden(st.Wall("StatueManFace", -150, 0, 0, 0));
-			m.ManEyesAnime = Anim("ManEyes", st.ZoomOnly("FaceUpMan"));
-			m.WomanEyesAnime = Anim("WomanEyes", st.ZoomOnly("FaceUpWoman"));
+			m.ManEyesAnime = Stage.Anim("ManEyes", st.ZoomOnly("FaceUpMan"));
+			m.WomanEyesAnime = Stage.Anim("WomanEyes", st.ZoomOnly("FaceUpWoman"));
 		});
 		Host.Tap("StatueBaseRight");
 		foreach (int b in new[] { 1, 2, 2, 3, 4, 6 }) Host.Tap("Btn" + b);
@@ -303,8 +301,8 @@ public class PuzzleTests2
 			m.BtnSprite = Keys(st.ZoomOnly("MarkBtnSS"), "Btn", 4).Select(b => b.GetComponent<tk2dSprite>()).ToArray();
 			m.FireSprite = st.WallSprite("Fire", 150, -150, 120, 120);
 			m.FireAnime = m.FireSprite.gameObject.Add<tk2dSpriteAnimator>();
-			m.BgLeftFillAnime = Anim("BgLeftFill");
-			m.BgCameraAnime = Anim("BgCamera");
+			m.BgLeftFillAnime = Stage.Anim("BgLeftFill");
+			m.BgCameraAnime = Stage.Anim("BgCamera");
 			m.UramenObj = st.Wall("Uramen", -200, 250);
 			m.UramenObj.collider.enabled = false;
 		});

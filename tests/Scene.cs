@@ -28,15 +28,6 @@ static class Scene
 		lock (GameServer.Received) return GameServer.Received.Where(r => r.Key == file).Select(r => string.Join("&", r.Value.Select(f => f.Key + "=" + f.Value))).ToArray();
 	}
 
-	public static GameObject Camera()
-	{
-		GameObject cam = Host.Make("Camera", 320, 480, -500);
-		cam.tag = "MainCamera";
-		cam.Add<Camera>();
-		cam.Add<UICamera>();
-		return cam;
-	}
-
 	/// <summary>
 	/// A stage scene "stN" with what BtnManager, UiManager, AdWebViewMenu, ItemManager and StageManager look
 	/// up; the test adds its Manager script and its room's objects in <paramref name="room"/>.
@@ -47,7 +38,7 @@ static class Scene
 		var s = new Stage();
 		Host.Build("st" + n, () =>
 		{
-			Camera();
+			TitleScene.Camera();
 			s.AM = Host.Make("Ad", 0, 0).Add<AdManager>();
 			s.Manager = Host.Make("Manager", 0, 0);
 			s.IM = Host.Make("ItemManager", 0, 0).Add<ItemManager>();
@@ -193,6 +184,9 @@ class Stage
 	/// <summary>The close button of the zoomed view, or of the item close-up.</summary>
 	public void Back() { Host.Tap(Close); }
 	public void ItemBack() { Host.Tap(ItemClose); }
+
+	/// <summary>An object whose animation plays where the scene's clips would.</summary>
+	public static Animation Anim(string name, GameObject parent = null) { return Host.Make(name, 0, 0, 0, 0, 0, parent).Add<Animation>(); }
 
 	public tk2dSprite Slot(int n) { return GameObject.Find("UseItem" + n).GetComponent<tk2dSprite>(); }
 

@@ -16,7 +16,7 @@ public class ScreenTests
 		StageSelect select = null;
 		Host.Build("StageSelect", () =>
 		{
-			Scene.Camera();
+			TitleScene.Camera();
 			Host.Make("Ad", 0, 0).Add<AdManager>();
 			Host.Make("UiManager", 0, 0).Add<UiManager>();
 			select = Host.Make("StageSelect", 0, 0).Add<StageSelect>();
@@ -78,7 +78,7 @@ public class ScreenTests
 		Collection c = null;
 		Host.Build("Collection", () =>
 		{
-			Scene.Camera();
+			TitleScene.Camera();
 			c = Host.Make("Collection", 0, 0).Add<Collection>();
 			c.SelectObj = Enumerable.Range(1, 3).Select(p => Host.Make("Page" + p, 320, 480, 0)).ToArray();
 			c.DirBtnObj = new[] { Host.Make("btn_left", 40, 100, -1), Host.Make("btn_right", 600, 100, -1) };
@@ -313,7 +313,7 @@ public class ScreenTests
 			UIAnchor[] anchors = null;
 			Host.Build("StageSelect", () =>
 			{
-				Scene.Camera();
+				TitleScene.Camera();
 				foreach (string bar in new[] { "BottomToolbar", "BottomCursorbar", "TopToolbar" }) Host.Make(bar, 100, 100, 0);
 				Host.Sprite("FooterBannerBase", "banner", 0, 0, 5, 640, 100);
 				Host.Sprite("HeaderBannerBase", "banner", 0, 0, 5, 640, 80);
@@ -343,7 +343,7 @@ public class ScreenTests
 		GameObject go = null;
 		Host.Build("Result", () =>
 		{
-			Scene.Camera();
+			TitleScene.Camera();
 			go = Host.Make("Buttons", 0, 0);
 			go.Add<TwitterBtn>();
 			go.Add<Test>();

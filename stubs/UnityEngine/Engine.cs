@@ -23,7 +23,17 @@ namespace UnityEngine
 
 		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
+		static readonly Dictionary<Tuple<Type, string, bool>, MethodInfo> methods = new Dictionary<Tuple<Type, string, bool>, MethodInfo>();
+
+		/// <summary>The method a message of that name reaches, looked up once per type (every frame asks for Start and Update).</summary>
 		internal static MethodInfo Find(Type type, string name, bool withValue)
+		{
+			var key = Tuple.Create(type, name, withValue);
+			if (!methods.TryGetValue(key, out MethodInfo found)) methods[key] = found = Lookup(type, name, withValue);
+			return found;
+		}
+
+		static MethodInfo Lookup(Type type, string name, bool withValue)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
