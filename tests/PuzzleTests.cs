@@ -154,7 +154,8 @@ public class PuzzleTests
 		Host.Frame();
 		Assert.Equal(new Vector2(at.x + 50, at.y + 30), Host.ScreenPoint(light));
 
-		s.BM.SendMessage("RightMove");
+		Host.Tap("BtnRight");
+		Assert.Equal(new Vector3(320, 480, 10), s.Bg1.transform.position);
 		Assert.True(s.OpenDoor());
 	}
 

@@ -298,6 +298,7 @@ public class PuzzleTests2
 			m.ChalisSSObj = st.Wall("ChalisSS", -150, -300, 0, 0);
 			m.ChalisWater1Sprite = new[] { Stage.SpriteIn(chalis, "Water1a", 0, 0, 0, 0), Stage.SpriteIn(chalis, "Water1b", 0, 0, 0, 0) };
 			m.ChalisWater2Sprite = new[] { Stage.SpriteIn(chalis, "Water2a", 0, 0, 0, 0), Stage.SpriteIn(chalis, "Water2b", 0, 0, 0, 0) };
+			foreach (tk2dSprite water in m.ChalisWater1Sprite.Concat(m.ChalisWater2Sprite)) water.color = new Color(1, 1, 1, 0);
 			m.BtnSprite = Keys(st.ZoomOnly("MarkBtnSS"), "Btn", 4).Select(b => b.GetComponent<tk2dSprite>()).ToArray();
 			m.FireSprite = st.WallSprite("Fire", 150, -150, 120, 120);
 			m.FireAnime = m.FireSprite.gameObject.Add<tk2dSpriteAnimator>();
@@ -570,7 +571,8 @@ public class PuzzleTests2
 		Host.Tap("Item1");
 		s.Back();
 		s.Back();
-		s.BM.SendMessage("RightMove");
+		Host.Tap("BtnRight");
+		Assert.Equal(new Vector3(320, 480, 10), s.Bg1.transform.position);
 		s.Use("item_key");
 		Host.Tap("KeyHole");
 		Host.Run(1.9f);

@@ -16,6 +16,15 @@ static class Scene
 
 	public static T Add<T>(this GameObject go) where T : Component { return go.AddComponent<T>(); }
 
+	/// <summary>An NGUI button, as the scene sets it up: a click sends the function to the target (its own object when null).</summary>
+	public static GameObject Button(this GameObject go, GameObject target, string function)
+	{
+		UIButtonMessage message = go.Add<UIButtonMessage>();
+		message.target = target;
+		message.functionName = function;
+		return go;
+	}
+
 	public static void Reset()
 	{
 		Host.Reset();
@@ -76,8 +85,8 @@ static class Scene
 				Host.Sprite("UseItemBox" + i, "item_box_off", 80 + 120 * (i - 1), 60, -50, 100, 100);
 				Host.Sprite("UseItem" + i, "", 80 + 120 * (i - 1), 60, -51, 100, 100);
 			}
-			Host.Make("BtnLeft", 40, 480, -50, 80, 80).Add<UISprite>();
-			Host.Make("BtnRight", 600, 480, -50, 80, 80).Add<UISprite>();
+			Host.Make("BtnLeft", 40, 480, -50, 80, 80).Button(s.BM.gameObject, "LeftMove").Add<UISprite>();
+			Host.Make("BtnRight", 600, 480, -50, 80, 80).Button(s.BM.gameObject, "RightMove").Add<UISprite>();
 			Host.Make("BtnMenu", 50, 900, -50, 80, 80);
 			Host.Make("btn_hint", 150, 900, -50, 80, 80);
 			Host.Make("btn_home", 250, 900, -50, 80, 80);

@@ -81,7 +81,8 @@ public class ScreenTests
 			TitleScene.Camera();
 			c = Host.Make("Collection", 0, 0).Add<Collection>();
 			c.SelectObj = Enumerable.Range(1, 3).Select(p => Host.Make("Page" + p, 320, 480, 0)).ToArray();
-			c.DirBtnObj = new[] { Host.Make("btn_left", 40, 100, -1), Host.Make("btn_right", 600, 100, -1) };
+			c.DirBtnObj = new[] { Host.Make("btn_left", 40, 100, -1, 80, 80).Button(c.gameObject, "LeftMove"), Host.Make("btn_right", 600, 100, -1, 80, 80).Button(c.gameObject, "RightMove") };
+			Host.Make("btn_home", 60, 900, -1, 80, 80).Button(c.gameObject, "HomeMove");
 			c.ClearMedalObj = Enumerable.Range(1, 30).Select(k => Host.Sprite("ClearMedal" + k, "medal1", 0, 0, -1, 40, 40, c.SelectObj[(k - 1) / 10]).gameObject).ToArray();
 			foreach (GameObject medal in c.ClearMedalObj) medal.renderer.enabled = false;
 			c.TanteiMedalObj = Enumerable.Range(1, 6).Select(k => Host.Make("TenteiMedal" + k, -250 + 100 * k, 700, -1, 80, 80)).ToArray();
@@ -92,6 +93,7 @@ public class ScreenTests
 			c.JinanUpSprite = Host.Sprite("JinanUp", "", 0, 0, -1, 0, 0, c.MedalUpObj);
 			c.MedalUpTitleSprite = Host.Sprite("MedalUpTitle", "", 0, 0, -1, 0, 0, c.MedalUpObj);
 			c.JinanSerifuSprite = Host.Sprite("JinanSerifu", "", 0, 0, -1, 0, 0, c.MedalUpObj);
+			Host.Make("MedalUpClose", 250, 350, -2, 80, 80, c.MedalUpObj).Button(c.gameObject, "UpClose");
 			c.MedalUpObj.SetActive(false);
 			c.SelectObj[1].SetActive(false);
 			c.SelectObj[2].SetActive(false);
@@ -105,20 +107,19 @@ public class ScreenTests
 		Assert.True(c.MedalUpObj.activeSelf);
 		Assert.Equal(new[] { "medal2_font_3", "medal2_3", "medal2_jinan_3", "medal2_title_3", "medal2_serifu_3" },
 			new[] { c.MedalUpFontSprite, c.GetMedalUpSprite, c.JinanUpSprite, c.MedalUpTitleSprite, c.JinanSerifuSprite }.Select(s => s.GetCurrentSpriteDef().name));
-		c.SendMessage("UpClose");
+		Host.Tap("MedalUpClose");
 		Assert.False(c.MedalUpObj.activeSelf);
 
-		c.SendMessage("RightMove");
+		Host.Tap("btn_right");
 		Assert.Equal(new[] { false, true, false }, c.SelectObj.Select(p => p.activeSelf));
-		c.SendMessage("RightMove");
+		Host.Tap("btn_right");
 		Assert.Equal(new[] { false, false, true }, c.SelectObj.Select(p => p.activeSelf));
 		Assert.Equal(new[] { true, false }, c.DirBtnObj.Select(b => b.activeSelf));
-		c.SendMessage("LeftMove");
-		c.SendMessage("LeftMove");
+		Host.Tap("btn_left");
+		Host.Tap("btn_left");
 		Assert.Equal(new[] { true, false, false }, c.SelectObj.Select(p => p.activeSelf));
 		Assert.Equal(new[] { false, true }, c.DirBtnObj.Select(b => b.activeSelf));
-		c.SendMessage("HomeMove");
-		Host.Frame();
+		Host.Tap("btn_home");
 		Assert.Equal("Title", Application.loadedLevelName);
 	}
 
@@ -345,28 +346,31 @@ public class ScreenTests
 		{
 			TitleScene.Camera();
 			go = Host.Make("Buttons", 0, 0);
-			go.Add<TwitterBtn>();
-			go.Add<Test>();
-			go.Add<StartBtn>();
 			go.Add<DestroyMyself>();
+			Host.Make("btn_tweet", 100, 100, -1, 80, 80).Button(null, "SendTwitterBtn").Add<TwitterBtn>();
+			Host.Make("btn_shot", 200, 100, -1, 80, 80).Button(null, "ScreenShot").Add<Test>();
+			Host.Make("btn_start", 320, 300, -1, 240, 100).Button(null, "StartGame").Add<StartBtn>();
 		});
-		go.SendMessage("SendTwitterBtn");
+		Host.Run(0.1f);
+		Assert.NotNull(go.GetComponent<DestroyMyself>());
+		Host.Run(0.15f);
+		Assert.Null(go.GetComponent<DestroyMyself>());
+		Assert.NotNull(GameObject.Find("Buttons"));
+
+		Host.Tap("btn_tweet");
 		Host.Frame();
 		Assert.Equal(new[] { "com=0&point=12" }, Scene.Posted("str_a.php"));
 		Assert.Equal(new[] { "https://twitter.com/intent/tweet?&text=" + WWW.EscapeURL("Playing the temple escape game! Best: room 12. #escape") }, Host.OpenedUrls);
 
 		string shot = Path.Combine(Application.dataPath, "screenshotz.png");
 		if (File.Exists(shot)) File.Delete(shot);
-		go.SendMessage("ScreenShot");
+		Host.Tap("btn_shot");
 		Assert.True(File.Exists(shot));
 
-		go.SendMessage("StartGame");
-		Host.Run(0.1f);
-		Assert.NotNull(go.GetComponent<DestroyMyself>());
+		Host.Tap("btn_start");
+		Host.Run(0.9f);
+		Assert.Equal("Result", Application.loadedLevelName);
 		Host.Run(0.15f);
-		Assert.Null(go.GetComponent<DestroyMyself>());
-		Assert.NotNull(GameObject.Find("Buttons"));
-		Host.Run(0.8f);
 		Assert.Equal("1st", Application.loadedLevelName);
 	}
 

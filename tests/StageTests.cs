@@ -66,17 +66,17 @@ public class StageTests
 		Vector3 centre = s.Bg1.transform.position, left = s.Bg2.transform.position, right = s.Bg3.transform.position;
 		GameObject leftArrow = GameObject.Find("BtnLeft"), rightArrow = GameObject.Find("BtnRight");
 
-		s.BM.SendMessage("RightMove");
+		Host.Tap(rightArrow);
 		Assert.Equal(centre, s.Bg3.transform.position);
 		Assert.Equal(right, s.Bg1.transform.position);
 		Assert.False(rightArrow.activeSelf);
 		Assert.True(leftArrow.activeSelf);
 
-		s.BM.SendMessage("LeftMove");
+		Host.Tap(leftArrow);
 		Assert.Equal(centre, s.Bg1.transform.position);
 		Assert.True(rightArrow.activeSelf);
 
-		s.BM.SendMessage("LeftMove");
+		Host.Tap(leftArrow);
 		Assert.Equal(centre, s.Bg2.transform.position);
 		Assert.Equal(left, s.Bg1.transform.position);
 		Assert.False(leftArrow.activeSelf);

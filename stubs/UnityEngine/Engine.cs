@@ -75,7 +75,7 @@ namespace UnityEngine
 			if (!received) Host.Errors.Add("SendMessage " + name + " has no receiver! (" + go.name + ")");
 		}
 
-		static void Broadcast(GameObject go, string name, object value = null)
+		internal static void Broadcast(GameObject go, string name, object value = null)
 		{
 			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
 				if (b.enabled && Find(b.GetType(), name, value != null) != null) Call(b, name, value != null, value);
