@@ -98,6 +98,7 @@ public class AdWebViewMenu : MonoBehaviour
 					hint_review_pop_3.SetActive(false);
 					hint_review_pop_1.SetActive(true);
 					hint_review_pop_base.transform.position=new Vector3(hint_review_pop_BasePos.x, hint_review_pop_BasePos.y, hint_review_pop_BasePos.z);
+					hint_review_pop_view_flg=false;
 					AM.AdShowBigBanner();
 					
 					PlayerPrefs.SetString("AnswerReview","NoReviw");
@@ -271,7 +272,7 @@ public class AdWebViewMenu : MonoBehaviour
 				{
 					if(PlayerPrefs.GetString("AnswerReview") == "ReviewOK")
 					{
-						Destroy(this.webViewObjectMenu);
+						Destroy(this.webViewObjectMenu.gameObject);
 						StartCoroutine("HintView",StageNum);
 					}
 				}

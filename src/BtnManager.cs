@@ -218,9 +218,9 @@ public class BtnManager : MonoBehaviour
                         }
                     }
 
-                    if (hit.transform.name.Length >= 5 && hit.transform.name.Substring(0, 4) == "Item")
+                    int NO;
+                    if (hit.transform.name.Length >= 5 && hit.transform.name.Substring(0, 4) == "Item" && int.TryParse(hit.transform.name.Substring(4), out NO))
                     {
-                        int NO = int.Parse(hit.transform.name.Substring(4));
                         ItemManager.SendMessage("ItemGet", NO);
                     }
 
@@ -393,7 +393,7 @@ public class BtnManager : MonoBehaviour
         while (aTime < sec)
         {
             aTime += Time.deltaTime / 2;
-            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec - aTime);
+            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1 - aTime / sec);
             yield return 0;
         }
         if (cb != null) cb();

@@ -188,9 +188,9 @@ public class ManagerSt1 : MonoBehaviour {
 			// Halving deltaTime makes the fade last about twice sec in real time; sec 0.5 takes
 			// about 1 s.
 			aTime += Time.deltaTime / 2;
-			// Alpha is sec minus elapsed, so it begins at sec and not 1; with sec 0.1 the sprite
-			// starts almost transparent. The last step may fall slightly below zero.
-			sprite.color = new Color (sprite.color.r, sprite.color.g, sprite.color.b, sec - aTime);
+			// Alpha falls from 1 to 0 as elapsed over sec. The last step may fall slightly below
+			// zero.
+			sprite.color = new Color (sprite.color.r, sprite.color.g, sprite.color.b, 1 - aTime / sec);
 			yield return 0;
 		}
 		if (cb != null) { cb(); }
@@ -203,7 +203,7 @@ public class ManagerSt1 : MonoBehaviour {
 		while (aTime < sec)
 		{
 			aTime += Time.deltaTime / 2;
-			// Unlike GoAlpha0 this is normalised, so alpha climbs to 1 whatever sec is.
+			// Like GoAlpha0 this is normalised, so alpha climbs to 1 whatever sec is.
 			sprite.color = new Color (sprite.color.r, sprite.color.g, sprite.color.b, aTime / sec);
 			yield return 0;
 		}

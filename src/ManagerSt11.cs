@@ -145,9 +145,9 @@ public class ManagerSt11 : MonoBehaviour {
 			for (int a = 0; a < BoxBtnObj.Length; a++) {
 				BoxBtnObj [a].collider.enabled = false;
 			}
-			// Leaves the close-up and goes back to the overview. Until Back is pressed, BoxUpFlg
-			// stays true.
+			// Leaves the close-up and goes back to the overview, so Back no longer returns to it.
 			BM.BackBtnOnMouseDown ("BoxUp");
+			BoxUpFlg = false;
 			BM.UpScreen ("BoxSS");
 			BoxUpObj.collider.enabled = false;
 			// The cloth spot is hidden after the box opens, so the cloth cannot go on an open box.
@@ -211,7 +211,7 @@ public class ManagerSt11 : MonoBehaviour {
 		while (aTime < sec)
 		{
 			aTime += Time.deltaTime / 2;
-			sprite.color = new Color (sprite.color.r, sprite.color.g, sprite.color.b, sec - aTime);
+			sprite.color = new Color (sprite.color.r, sprite.color.g, sprite.color.b, 1 - aTime / sec);
 			yield return 0;
 		}
 		if (cb != null) { cb(); }

@@ -392,11 +392,11 @@ public class ManagerSt12 : MonoBehaviour {
     public IEnumerator GoAlpha0( tk2dSprite sprite, float sec, System.Action cb ){
         var aTime = 0f;
         while ( aTime < sec ) {
-            // Dividing deltaTime by 2 makes the fade take about 2*sec seconds. Alpha is sec -
-            // aTime, so it starts at 1 only when sec is 1. For example, sec=1 fades from 1 to 0
+            // Dividing deltaTime by 2 makes the fade take about 2*sec seconds. Alpha is 1 -
+            // aTime / sec, so it starts at 1 whatever sec is. For example, sec=1 fades from 1 to 0
             // over about 2 s.
             aTime += Time.deltaTime / 2;
-            sprite.color = new Color (sprite.color.r,sprite.color.g,sprite.color.b,sec - aTime );
+            sprite.color = new Color (sprite.color.r,sprite.color.g,sprite.color.b,1 - aTime / sec );
             yield return 0;
         }
         if ( cb != null ) {

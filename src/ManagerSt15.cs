@@ -233,12 +233,12 @@ public class ManagerSt15 : MonoBehaviour {
     {
         var aTime = 0f;
       
-        // The time step is halved, so the fade takes about 2*sec seconds. Alpha is sec - aTime,
-        // which is only in 0..1 when sec <= 1, and it can end slightly below zero.
+        // The time step is halved, so the fade takes about 2*sec seconds. Alpha is 1 - aTime /
+        // sec, from 1 down to 0, and it can end slightly below zero.
         while(aTime < sec)
         {
             aTime += Time.deltaTime / 2;
-            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec-aTime);
+            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1-aTime/sec);
             
             yield return 0;
         }

@@ -316,6 +316,7 @@ public class ManagerSt16 : MonoBehaviour {
             // Leaves the zoomed view and goes back to the box screen so the revealed item can be
             // seen.
             BM.BackBtnOnMouseDown("TresureBoxUp");
+            TresureBoxUpFlg = false;
             BM.UpScreen("TresureBox");
         }
     }
@@ -371,7 +372,7 @@ public class ManagerSt16 : MonoBehaviour {
         while(aTime < sec)
         {
             aTime += Time.deltaTime / 2;
-            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec-aTime);
+            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1-aTime/sec);
             
             yield return 0;
         }

@@ -272,7 +272,7 @@ public class ManagerSt17 : MonoBehaviour {
             BoxCoverObj.SetActive(false);
             Item2Obj.SetActive(true);
             BM.BackBtnOnMouseDown("BoxUp");
-            
+            BoxUpFlg = false;
             BM.UpScreen("BoxSS");
         }
     }
@@ -323,7 +323,7 @@ public class ManagerSt17 : MonoBehaviour {
         while(aTime < sec)
         {
             aTime += Time.deltaTime / 2;
-            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec-aTime);
+            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1-aTime/sec);
             
             yield return 0;
         }

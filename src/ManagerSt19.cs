@@ -223,6 +223,7 @@ public class ManagerSt19 : MonoBehaviour
 		{
 		BtnObj[0].collider.enabled = false;
 		BtnObj[1].collider.enabled = false;
+		BtnObj[2].collider.enabled = false;
 		OkBtnObj.collider.enabled = false;
 
 		DoorObj.SendMessage("Flg" , true);
@@ -313,9 +314,9 @@ public class ManagerSt19 : MonoBehaviour
 		while ( aTime < sec ) 
 			{
 			// Halving deltaTime doubles the run time: with sec 1.0 the fade lasts about 2 s. Alpha
-			// sec-aTime only equals 1-to-0 when sec is 1.
+			// 1-aTime/sec runs from 1 to 0 whatever sec is.
 			aTime += Time.deltaTime/2;			
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec-aTime);
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1-aTime/sec);
 			yield return (0);
 			}
 					

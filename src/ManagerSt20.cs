@@ -220,6 +220,7 @@ public class ManagerSt20 : MonoBehaviour
 									.onComplete(c =>
 										{
 										BM.BackBtnOnMouseDown("Chalis");
+										MarkBtnUpFlg = false;
 										MarkBtnSSObj.collider.enabled = false;
 										StartCoroutine(FillColliderOn());
 										}));
@@ -364,7 +365,7 @@ public class ManagerSt20 : MonoBehaviour
 		while ( aTime < sec ) 
 			{
 			aTime += Time.deltaTime/2;			
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec-aTime);
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1-aTime/sec);
 			yield return (0);
 			}
 					

@@ -159,6 +159,7 @@ public class ManagerSt21 : MonoBehaviour
 		Item2Obj.SetActive(true);
 		
         BM.BackBtnOnMouseDown("TresureBoxUp");
+        TresureBoxUpFlg = false;
         BM.UpScreen("TresureBox");
 		}
 	}
@@ -193,7 +194,7 @@ public class ManagerSt21 : MonoBehaviour
 		while ( aTime < sec ) 
 			{
 			aTime += Time.deltaTime/2;			
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec-aTime);
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1-aTime/sec);
 			yield return (0);
 			}
 					

@@ -281,12 +281,12 @@ public class ManagerSt22 : MonoBehaviour {
 	//徐々に消えていく
 	public IEnumerator GoAlpha0(tk2dSprite sprite, float sec, System.Action cb) {
 		// Elapsed time grows at half the frame time, so the fade takes 2 × sec seconds. Alpha is
-		// sec − aTime: with sec = 1 it falls from 1 to 0 over 2 seconds. cb runs once after the
+		// 1 − aTime / sec: with sec = 1 it falls from 1 to 0 over 2 seconds. cb runs once after the
 		// loop, and a null cb is skipped.
 		var aTime = 0f;//経過時間初期化
 		while(aTime < sec) {//経過時間が指定時間より小さいか判定
 			aTime += Time.deltaTime / 2; //経過時間に時間を足している
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec - aTime);//色と透過度を入れ替えている
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1 - aTime / sec);//色と透過度を入れ替えている
 			yield return 0; //値を返している
 		}
         if (cb != null) //if文でコールバックの処理

@@ -221,9 +221,9 @@ public class ManagerSt23 : MonoBehaviour {
 			MirrorSSSprite[1].renderer.enabled = true;
 			MirrorSSSprite[1].collider.enabled = false;
 			MirrorSSSetFlg[1] = true;
-			// The crystal lights and the door flag turns true only with the sword set and both
-			// slots filled, in any order.
-			if(SwordSetFlg && MirrorSSSetFlg[0]) {
+			// The crystal lights and the door flag turns true only with the sword set upright and
+			// both slots filled, in any order.
+			if(SwordSetFlg && SwordRotationCnt == 1 && MirrorSSSetFlg[0]) {
 				BeamObj[4].renderer.enabled = true;
 				LightCrystalObj.renderer.enabled = true;
 				DoorObj.SendMessage("Flg", true);
@@ -237,7 +237,7 @@ public class ManagerSt23 : MonoBehaviour {
 			MirrorSSSprite[1].renderer.enabled = true;
 			MirrorSSSprite[1].collider.enabled = false;
 			MirrorSSSetFlg[1] = true;
-			if(SwordSetFlg && MirrorSSSetFlg[0]) {
+			if(SwordSetFlg && SwordRotationCnt == 1 && MirrorSSSetFlg[0]) {
 				BeamObj[4].renderer.enabled = true;
 				LightCrystalObj.renderer.enabled = true;
 				DoorObj.SendMessage("Flg", true);
@@ -256,12 +256,12 @@ public class ManagerSt23 : MonoBehaviour {
 			MirrorSSSprite[0].renderer.enabled = true;
 			MirrorSSSprite[0].collider.enabled = false;
 			MirrorSSSetFlg[0] = true;
-			// Beams 2 and 3 need the sword set and slot 0 filled.
-			if(SwordSetFlg) {
+			// Beams 2 and 3 need the sword set upright and slot 0 filled.
+			if(SwordSetFlg && SwordRotationCnt == 1) {
 				BeamObj[2].renderer.enabled = true;	
 				BeamObj[3].renderer.enabled = true;
 			}
-			if(SwordSetFlg && MirrorSSSetFlg[1]) {
+			if(SwordSetFlg && SwordRotationCnt == 1 && MirrorSSSetFlg[1]) {
 				BeamObj[4].renderer.enabled = true;
 				LightCrystalObj.renderer.enabled = true;
 				DoorObj.SendMessage("Flg", true);
@@ -275,11 +275,11 @@ public class ManagerSt23 : MonoBehaviour {
 			MirrorSSSprite[0].renderer.enabled = true;
 			MirrorSSSprite[0].collider.enabled = false;
 			MirrorSSSetFlg[0] = true;
-			if(SwordSetFlg) {
+			if(SwordSetFlg && SwordRotationCnt == 1) {
 				BeamObj[2].renderer.enabled = true;	
 				BeamObj[3].renderer.enabled = true;
 			}
-			if(SwordSetFlg && MirrorSSSetFlg[1]) {
+			if(SwordSetFlg && SwordRotationCnt == 1 && MirrorSSSetFlg[1]) {
 				BeamObj[4].renderer.enabled = true;
 				LightCrystalObj.renderer.enabled = true;
 				DoorObj.SendMessage("Flg", true);
@@ -379,7 +379,8 @@ public class ManagerSt23 : MonoBehaviour {
 		//剣をとる
 		else {
 			if(SwordSetFlg && SwordObj.activeSelf) {
-				// Taking the sword returns it to the inventory and turns every beam off.
+				// Taking the sword returns it to the inventory, turns every beam and the crystal off
+				// and locks the door again.
 				IM.ItemGet(1);
 				LightBeamSprite.scale = new Vector3(2f, 2f, 1f);
 				SwordObj.SetActive(false);
@@ -387,6 +388,8 @@ public class ManagerSt23 : MonoBehaviour {
 				for(int a = 0; a < BeamObj.Length; a++) {
 					BeamObj[a].renderer.enabled = false;
 				}	
+				LightCrystalObj.renderer.enabled = false;
+				DoorObj.SendMessage("Flg", false);
 			}
 		}
 	}
@@ -425,6 +428,7 @@ public class ManagerSt23 : MonoBehaviour {
 			
 			//数字ボタン画面を閉じて宝箱画面に戻る
 			BM.BackBtnOnMouseDown("TresureBoxUp");
+			TresureBoxUpFlg = false;
 			// The keypad screen closes first, then the box screen shows with the lid gone and
 			// Item1 inside.
 			BM.UpScreen("TresureBox");
@@ -460,11 +464,11 @@ public class ManagerSt23 : MonoBehaviour {
 	//こちらからは他スクリプフからは使わない
 	//徐々に消えていく
 	public IEnumerator GoAlpha0(tk2dSprite sprite, float sec, System.Action cb) {
-		// The fade takes 2 × sec seconds, and alpha is sec − aTime.
+		// The fade takes 2 × sec seconds, and alpha falls as 1 − aTime / sec.
 		var aTime = 0f;//経過時間初期化
 		while(aTime < sec) {//経過時間が指定時間より小さいか判定
 			aTime += Time.deltaTime / 2; //経過時間に時間を足している
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec - aTime);//色と透過度を入れ替えている
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1 - aTime / sec);//色と透過度を入れ替えている
 			yield return 0; //値を返している
 		}
         if (cb != null) //if文でコールバックの処理

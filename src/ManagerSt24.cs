@@ -197,11 +197,11 @@ public class ManagerSt24 : MonoBehaviour {
 	//こちらからは他スクリプフからは使わない
 	//徐々に消えていく
 	public IEnumerator GoAlpha0(tk2dSprite sprite, float sec, System.Action cb) {
-		// The fade takes 2 × sec seconds, and alpha is sec − aTime.
+		// The fade takes 2 × sec seconds, and alpha falls as 1 − aTime / sec.
 		var aTime = 0f;//経過時間初期化
 		while(aTime < sec) {//経過時間が指定時間より小さいか判定
 			aTime += Time.deltaTime / 2; //経過時間に時間を足している
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec - aTime);//色と透過度を入れ替えている
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1 - aTime / sec);//色と透過度を入れ替えている
 			yield return 0; //値を返している
 		}
         if (cb != null) //if文でコールバックの処理

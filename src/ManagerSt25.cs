@@ -128,6 +128,7 @@ public class ManagerSt25 : MonoBehaviour {
 			Item1Obj.SetActive(true);
 			
 			BM.BackBtnOnMouseDown("BoxUp");
+			BoxUpFlg = false;
 			BM.UpScreen("BoxSS");
 		}
 	}
@@ -141,7 +142,7 @@ public class ManagerSt25 : MonoBehaviour {
 	}
 	
 	public void ItemUseFlgOff(string SpriteName){
-		if(SpriteName=="item_cloth"){
+		if(SpriteName=="item_key"){
 			KeyUseFlg = false;
 			KeyUpFlg = false;
 		}
@@ -149,14 +150,14 @@ public class ManagerSt25 : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Fades alpha down over sec*2 seconds, since the time step is halved; alpha is sec-aTime, so
-	/// it begins at sec, not 1.
+	/// Fades alpha down over sec*2 seconds, since the time step is halved; alpha is 1-aTime/sec, so
+	/// it begins at 1 whatever sec is.
 	/// </summary>
 	public IEnumerator GoAlpha0(tk2dSprite sprite, float sec, System.Action cb){
 		float aTime=0;
 	   	while(aTime < sec){
 			aTime += Time.deltaTime/2;
-			sprite.color = new Color(sprite.color.r,sprite.color.g,sprite.color.b, sec-aTime);
+			sprite.color = new Color(sprite.color.r,sprite.color.g,sprite.color.b, 1-aTime/sec);
 			yield return 0;
 	    }
 		

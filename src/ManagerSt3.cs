@@ -109,15 +109,14 @@ public class ManagerSt3 : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The page counter cycles 1 to 3 going left; going right it can reach 0 after 3, since it
-	/// wraps to 0, not 1.
+	/// The page counter cycles 1 to 3 either way.
 	/// </summary>
 	void TutorialAction(int Num){
 		
 		if(Num==1){  //Right
 			HelpPageCnt++;
 			if(HelpPageCnt == 4){
-				HelpPageCnt=0;
+				HelpPageCnt=1;
 			}
 		}else if(Num == 2){ // Left
 			HelpPageCnt--;
@@ -223,7 +222,7 @@ public class ManagerSt3 : MonoBehaviour {
 		float aTime=0;
 	   	while(aTime < sec){
 			aTime += Time.deltaTime/2;
-			sprite.color = new Color(sprite.color.r,sprite.color.g,sprite.color.b, sec-aTime);
+			sprite.color = new Color(sprite.color.r,sprite.color.g,sprite.color.b, 1-aTime/sec);
 			yield return 0;
 	    }
 		

@@ -108,9 +108,8 @@ public class ManagerSt6 : MonoBehaviour {
 			// The timer grows by half of deltaTime, so a fade lasts about twice sec in real
 			// seconds.
 			aTime += Time.deltaTime/2;
-			// Alpha is sec minus elapsed, so it reaches 0 only when sec is 1; with sec 2 it starts
-			// at 2 and clamps.
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec - aTime);
+			// Alpha is 1 minus elapsed over sec, so it runs from 1 to 0 whatever sec is.
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1 - aTime / sec);
 			yield return 0;
 		}
 		if(cb != null) {

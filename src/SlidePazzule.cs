@@ -281,11 +281,10 @@ public class SlidePazzule : MonoBehaviour {
 				
 				string gameObjectName = hit.transform.name;
 				
-				// Names like "PBtn7" map to the tapped cell; the length check makes sure a number
-				// follows the prefix.
-				if( gameObjectName.Length>=5 && gameObjectName.Substring(0,4) == "PBtn"){
-					string MoveNo = gameObjectName.Substring(4);
-					int MoveNoInt = int.Parse(MoveNo);
+				// Names like "PBtn7" map to the tapped cell; a name with no number after the
+				// prefix (PBtnClear) is skipped.
+				int MoveNoInt;
+				if( gameObjectName.Length>=5 && gameObjectName.Substring(0,4) == "PBtn" && int.TryParse(gameObjectName.Substring(4), out MoveNoInt)){
 					
 					SlideMove( MoveNoInt );
 					

@@ -260,8 +260,8 @@ public class TitleManager : MonoBehaviour
 
 	
 	/// <summary>
-	/// Time.deltaTime/2 makes the fade take 2*sec seconds. Alpha is sec-aTime, so it only runs from
-	/// 1 to 0 when sec is 1.
+	/// Time.deltaTime/2 makes the fade take 2*sec seconds. Alpha is 1-aTime/sec, so it runs from
+	/// 1 to 0 whatever sec is.
 	/// </summary>
 	public IEnumerator GoAlpha0(tk2dSprite sprite, float sec, System.Action cb){
 		float aTime = 0.0f;
@@ -269,7 +269,7 @@ public class TitleManager : MonoBehaviour
 		while (aTime < sec) {
 			aTime += Time.deltaTime/2;
 			
-			sprite.color = new Color (sprite.color.r, sprite.color.g, sprite.color.b, sec-aTime);
+			sprite.color = new Color (sprite.color.r, sprite.color.g, sprite.color.b, 1-aTime/sec);
 			
 			yield return 0;
 		}

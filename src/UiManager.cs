@@ -172,11 +172,11 @@ public class UiManager : MonoBehaviour {
 					case "HintCloseBtn":
 						HintView(false);
 						// Returns before re-showing the big banner while pop1, pop2 or pop3 is
-						// active.
+						// active; Find finds active objects only.
 						if(
-	                        GameObject.Find("pop1").activeSelf ||
-                        GameObject.Find("pop2").activeSelf ||
-                        GameObject.Find("pop3").activeSelf
+	                        GameObject.Find("pop1") != null ||
+                        GameObject.Find("pop2") != null ||
+                        GameObject.Find("pop3") != null
                             )return; 
 						
 							AdShow("BigBanner");
@@ -509,7 +509,7 @@ public class UiManager : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Alpha is sec minus aTime, and aTime grows by half the frame time; with sec 1 alpha falls
+	/// Alpha is 1 minus aTime/sec, and aTime grows by half the frame time; with sec 1 alpha falls
 	/// from 1 to 0 over about 2 s, then cb runs.
 	/// </summary>
 	public IEnumerator GoAlpha0(tk2dSprite sprite, float sec, System.Action cb)
@@ -518,7 +518,7 @@ public class UiManager : MonoBehaviour {
         while (aTime < sec)
         {
             aTime += Time.deltaTime/2f;
-            sprite.color= new Color(sprite.color.r, sprite.color.g, sprite.color.b, sec - aTime);
+            sprite.color= new Color(sprite.color.r, sprite.color.g, sprite.color.b, 1 - aTime / sec);
             yield return 0;
         }
         if (cb != null)

@@ -403,7 +403,6 @@ public class PuzzleTests
 		Host.Tap("Item4");
 		Assert.Equal(new[] { "item_cloth", "item_key" }, s.Held());
 		s.Back();
-		s.Back();
 		s.Use("item_key");
 		Assert.False(s.OpenDoor());
 		Host.Tap("KeyHole");

@@ -129,7 +129,6 @@ public class PuzzleTests2
 		Host.Tap("BoxOkBtn");
 		Host.Tap("Item3");
 		s.Back();
-		s.Back();
 		Host.Tap("Item2");
 		s.Use("item_jewel");
 		Host.Tap("PotUpPaint");
@@ -179,7 +178,6 @@ public class PuzzleTests2
 		s.Taps("Btn1", 4);
 		s.Taps("Btn3", 8);
 		Host.Tap("Item2");
-		s.Back();
 		s.Back();
 		s.Use("item_arrow", 2);
 		s.Use("item_bow");
@@ -359,7 +357,6 @@ public class PuzzleTests2
 		Host.Tap("BoxOkBtn");
 		Host.Tap("Item2");
 		s.Back();
-		s.Back();
 		s.Use("item_key");
 		Host.Tap("KeyHole");
 		Assert.True(s.OpenDoor());
@@ -435,19 +432,20 @@ public class PuzzleTests2
 		Host.Tap("BoxOkBtn");
 		Host.Tap("Item1");
 		s.Back();
-		s.Back();
 		s.Use("item_sword2");
 		Host.Tap("LargeMirrorUp");
 		Host.Tap("Item2");
 		Host.Tap("Item3");
 		Assert.Equal("mirror_broken_s04", GameObject.Find("BrokenSS").GetComponent<tk2dSprite>().GetCurrentSpriteDef().name);
 		Host.Tap("StatueMan");
-		Host.Tap("Sword");
 		s.Use("itm_mirror01");
 		Host.Tap("Mirror1");
 		s.Use("itm_mirror02");
 		Host.Tap("Mirror2");
 		Assert.Empty(s.Held());
+		Assert.False(GameObject.Find("LightCrystal").renderer.enabled);
+		Assert.False(s.OpenDoor());
+		Host.Tap("Sword");
 		Assert.True(GameObject.Find("LightCrystal").renderer.enabled);
 
 		Host.Tap("Sword");
@@ -569,7 +567,6 @@ public class PuzzleTests2
 		Host.Tap("BoxUp");
 		foreach (var (key, taps) in new[] { (1, 7), (2, 9), (3, 9), (4, 8) }) s.Taps("Btn" + key, taps);
 		Host.Tap("Item1");
-		s.Back();
 		s.Back();
 		Host.Tap("BtnRight");
 		Assert.Equal(new Vector3(320, 480, 10), s.Bg1.transform.position);

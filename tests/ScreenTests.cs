@@ -211,6 +211,7 @@ public class ScreenTests
 		Assert.True(Page().Visible);
 		Host.Tap("HintCloseBtn");
 		Assert.False(Page().Visible);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
