@@ -36,15 +36,6 @@ public class UiManager : MonoBehaviour {
 
 
 
-    private static Dictionary<string,int> io;
-    private static Dictionary<string,int> ip;
-    private static Dictionary<string,int> iq;
-    private static Dictionary<string,int> ir;
-    private static Dictionary<string,int> it;
-    private static Dictionary<string,int> iu;
-    private static Dictionary<string,int> iv;
-
-
 	void Awake (){
 		// AM is assigned only when an object named Ad exists.
 		if(GameObject.Find("Ad"))AM = GameObject.Find("Ad").GetComponent<AdManager>();
