@@ -19,12 +19,12 @@ public class ToolBarManager : MonoBehaviour {
 	HeaderBannerBase=GameObject.Find("HeaderBannerBase");
 	
 	// Screen y 0 is the bottom edge, so the footer base goes to bottom centre, keeping its z.
-	Vector3 HeaderWorldPos= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f, 0,0));
-	FooterBannerBase.transform.position= new Vector3(HeaderWorldPos.x, HeaderWorldPos.y, FooterBannerBase.transform.position.z);
+	Vector3 FooterWorldPos= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f, 0,0));
+	FooterBannerBase.transform.position= new Vector3(FooterWorldPos.x, FooterWorldPos.y, FooterBannerBase.transform.position.z);
 			
-	Vector3 FooterWorldPos= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f, Screen.height,0));
+	Vector3 HeaderWorldPos= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f, Screen.height,0));
 	// The header base goes to top centre, with z forced to 0.
-	HeaderBannerBase.transform.position= new Vector3(FooterWorldPos.x, FooterWorldPos.y, 0);
+	HeaderBannerBase.transform.position= new Vector3(HeaderWorldPos.x, HeaderWorldPos.y, 0);
 			
 			
 	// Banner height times WebDpiRatio gives its screen height, so the bottom toolbar starts just

@@ -22,9 +22,9 @@ public class UiToolBarManager : MonoBehaviour {
 	BottomCursorBarAnchor=GameObject.Find("BottomCursorbarAnchor").GetComponent<UIAnchor>();
 	
 	// Screen y 0 is the bottom edge, so the footer base goes to bottom centre, keeping its z.
-	Vector3 HeaderWorldPos= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f, 0,0));
-	FooterBannerBase.transform.position= new Vector3(HeaderWorldPos.x, HeaderWorldPos.y,FooterBannerBase.transform.position.z);
-	Vector3 FooterWorldPos= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f, FooterBannerBase.GetComponent<tk2dSprite>().GetUntrimmedBounds().size.y*PlayerPrefs.GetFloat("WebDpiRatio"),0));
+	Vector3 FooterWorldPos= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f, 0,0));
+	FooterBannerBase.transform.position= new Vector3(FooterWorldPos.x, FooterWorldPos.y,FooterBannerBase.transform.position.z);
+	Vector3 ToolBarWorldPos= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f, FooterBannerBase.GetComponent<tk2dSprite>().GetUntrimmedBounds().size.y*PlayerPrefs.GetFloat("WebDpiRatio"),0));
 
 		// Both bars are raised by the footer banner's rendered height, then by their own saved
 		// toolpos and cursorpos offsets.
