@@ -115,7 +115,6 @@ public class SlidePazzule : MonoBehaviour {
 				// RandomArry is the identity here, so tiles go back to their own positions and
 				// BlackPos stays at the last cell.
 				int BlackPos = 0;
-				int LocalFormatNo = RandomArry[RandomArry.Length-1];
 				for(int i =0; i<RandomArry.Length;i++){
 					if(RandomArry[i]==RandomArry.Length-1){
 						BlackPos = i;	
@@ -211,10 +210,9 @@ public class SlidePazzule : MonoBehaviour {
 		
 		
 		Vector3 MoveNoPos = MovePic[No].transform.localPosition;
-		Vector3 HitNoPos = MovePic[No].transform.localPosition;
 		
 		MovePic[No].transform.localPosition = MovePic[HitNo].transform.localPosition;
-		MovePic[HitNo].transform.localPosition = HitNoPos;
+		MovePic[HitNo].transform.localPosition = MoveNoPos;
 		
 		
 		
