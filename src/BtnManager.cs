@@ -20,7 +20,7 @@ public class BtnManager : MonoBehaviour
     public int StagetState;
     public int PrevStageState;
 
-    GameObject[] StageSet = new GameObject[3];
+    GameObject[] StageSet = new GameObject[StageStat.Stage.MaxNum];
 
     //****************************************************************//
     // アイテム選択モード
@@ -148,7 +148,7 @@ public class BtnManager : MonoBehaviour
         TempCenterPos = StageSet[0].transform.localPosition;
 
         ItemSelectMode = 1;
-        StageStat.Stage.SetStageState(0);
+        StageStat.Stage.SetStageState(StageStat.Stage.Bg1);
         StagetState = StageStat.Stage.GetStageState();
 
         for (int LP = 0; LP < ItemUseFocus.Length; LP++)
@@ -434,20 +434,20 @@ public class BtnManager : MonoBehaviour
         {
             PrevStageState = StageStat.Stage.GetStageState();
 
-            if (StagetState == 0)
+            if (StagetState == StageStat.Stage.Bg1)
             {
-                StageStat.Stage.SetStageState(2);
+                StageStat.Stage.SetStageState(StageStat.Stage.Bg3);
                 Btn[1].gameObject.SetActive(false);
             }
-            else if (StagetState == 1)
+            else if (StagetState == StageStat.Stage.Bg2)
             {
-                StageStat.Stage.SetStageState(0);
+                StageStat.Stage.SetStageState(StageStat.Stage.Bg1);
                 Btn[0].gameObject.SetActive(true);
                 Btn[1].gameObject.SetActive(true);
             }
-            else if (StagetState == 2)
+            else if (StagetState == StageStat.Stage.Bg3)
             {
-                StageStat.Stage.SetStageState(1);
+                StageStat.Stage.SetStageState(StageStat.Stage.Bg2);
             }
 
             StagetState = StageStat.Stage.GetStageState();
@@ -464,18 +464,18 @@ public class BtnManager : MonoBehaviour
         {
             PrevStageState = StageStat.Stage.GetStageState();
 
-            if (StagetState == 0)
+            if (StagetState == StageStat.Stage.Bg1)
             {
-                StageStat.Stage.SetStageState(1);
+                StageStat.Stage.SetStageState(StageStat.Stage.Bg2);
                 Btn[0].gameObject.SetActive(false);
             }
-            else if (StagetState == 1)
+            else if (StagetState == StageStat.Stage.Bg2)
             {
-                StageStat.Stage.SetStageState(2);
+                StageStat.Stage.SetStageState(StageStat.Stage.Bg3);
             }
-            else if (StagetState == 2)
+            else if (StagetState == StageStat.Stage.Bg3)
             {
-                StageStat.Stage.SetStageState(0);
+                StageStat.Stage.SetStageState(StageStat.Stage.Bg1);
                 Btn[0].gameObject.SetActive(true);
                 Btn[1].gameObject.SetActive(true);
             }
@@ -771,15 +771,15 @@ public class BtnManager : MonoBehaviour
         AM.AdShowBanner();
 
         ScaleUpStat(true);
-        if (StagetState == 2)
+        if (StagetState == StageStat.Stage.Bg3)
         {
             Btn[0].gameObject.SetActive(true);
         }
-        else if (StagetState == 1)
+        else if (StagetState == StageStat.Stage.Bg2)
         {
             Btn[1].gameObject.SetActive(true);
         }
-        else if (StagetState == 0)
+        else if (StagetState == StageStat.Stage.Bg1)
         {
             Btn[0].gameObject.SetActive(true);
             Btn[1].gameObject.SetActive(true);
@@ -818,15 +818,15 @@ public class BtnManager : MonoBehaviour
             AM.AdShowBanner();
 
             ScaleUpStat(true);
-            if (StagetState == 2)
+            if (StagetState == StageStat.Stage.Bg3)
             {
                 Btn[0].gameObject.SetActive(true);
             }
-            else if (StagetState == 1)
+            else if (StagetState == StageStat.Stage.Bg2)
             {
                 Btn[1].gameObject.SetActive(true);
             }
-            else if (StagetState == 0)
+            else if (StagetState == StageStat.Stage.Bg1)
             {
                 Btn[0].gameObject.SetActive(true);
                 Btn[1].gameObject.SetActive(true);
