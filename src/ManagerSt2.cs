@@ -54,11 +54,11 @@ public class ManagerSt2 : MonoBehaviour
 		if(Input.GetTouch(0).phase == TouchPhase.Began)
 			{
 			Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
-			RaycastHit Touch;
+			RaycastHit hit;
 						
-			if(Physics.Raycast(ray, out Touch, Mathf.Infinity))
+			if(Physics.Raycast(ray, out hit, Mathf.Infinity))
 				{
-				if(Touch.transform.name == "Lever")
+				if(hit.transform.name == "Lever")
 					{
 					this.TouchPos = Input.GetTouch(0).position.y;
 					}
@@ -68,11 +68,11 @@ public class ManagerSt2 : MonoBehaviour
 		if(Input.GetTouch(0).phase == TouchPhase.Ended)
 			{
 			Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
-			RaycastHit Touch;
+			RaycastHit hit;
 			
-			if(Physics.Raycast(ray, out Touch, Mathf.Infinity))
+			if(Physics.Raycast(ray, out hit, Mathf.Infinity))
 				{
-				if(Touch.transform.name == "Lever")
+				if(hit.transform.name == "Lever")
 					{
 					this.EndPos = Input.GetTouch(0).position.y;
 					// Screen y grows upward, so a positive difference means a downward swipe; more
