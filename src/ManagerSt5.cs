@@ -173,7 +173,7 @@ public class ManagerSt5 : MonoBehaviour {
 	/// Stops only the first animation; the second is hidden instead and both are moved back to
 	/// their start.
 	/// </summary>
-	public void SkalaebeResetAction(){
+	public void SkalabeResetAction(){
 		SkalabeAmime.Stop();
 		SkalabeAmime.gameObject.transform.localPosition = new Vector3(SkalabeStartPos.x,SkalabeStartPos.y,SkalabeStartPos.z);
 		Skalabe2Anime.gameObject.transform.localPosition = new Vector3(Skalabe2StartPos.x,Skalabe2StartPos.y,Skalabe2StartPos.z);

@@ -12,7 +12,7 @@ public class SkalabeAction : MonoBehaviour {
 	}
 	
 	public void Reset(){
-		MG5.SkalaebeResetAction();
+		MG5.SkalabeResetAction();
 	}
 	
 	public void Clear1(){
