@@ -10,7 +10,7 @@ public class ToolBarManager : MonoBehaviour {
 	void Awake () {
 		
 	// Saved offsets are stored as ints and used as floats in world positions.
-	float preTtoolPos = PlayerPrefs.GetInt( "toolpos", 0);	
+	float preToolPos = PlayerPrefs.GetInt( "toolpos", 0);	
 	float preCursorPos = PlayerPrefs.GetInt( "cursorpos", 0);	
 		
 	BottomToolbar=GameObject.Find("BottomToolbar");
@@ -34,7 +34,7 @@ public class ToolBarManager : MonoBehaviour {
 	Vector3 TopToolBarWorldPos= Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f, Screen.height - HeaderBannerBase.GetComponent<tk2dSprite>().GetUntrimmedBounds().size.y*PlayerPrefs.GetFloat("WebDpiRatio"), 0 ) );
 			
 	// toolpos shifts the bottom toolbar further up or down from there.
-	BottomToolbar.transform.position= new Vector3(BottomToolbar.transform.position.x, ToolBarWorldPos.y + preTtoolPos, BottomToolbar.transform.position.z);	
+	BottomToolbar.transform.position= new Vector3(BottomToolbar.transform.position.x, ToolBarWorldPos.y + preToolPos, BottomToolbar.transform.position.z);	
 	TopToolBar.transform.position= new Vector3(TopToolBarWorldPos.x, TopToolBarWorldPos.y, TopToolBar.transform.position.z);
 			
 	Debug.Log(FooterBannerBase.transform.localPosition);

@@ -10,7 +10,7 @@ public class UiToolBarManager : MonoBehaviour {
 	UIAnchor BottomCursorBarAnchor;
 	void Awake () {
 		
-	float preTtoolPos = PlayerPrefs.GetInt( "toolpos", 0);	
+	float preToolPos = PlayerPrefs.GetInt( "toolpos", 0);	
 	float preCursorPos = PlayerPrefs.GetInt( "cursorpos", 0);	
 		
 	BottomToolbar=GameObject.Find("BottomToolbar");
@@ -28,7 +28,7 @@ public class UiToolBarManager : MonoBehaviour {
 
 		// Both bars are raised by the footer banner's rendered height, then by their own saved
 		// toolpos and cursorpos offsets.
-		BottomToolBarAnchor.pixelOffset.y = FooterBannerBase.renderer.bounds.max.y -  FooterBannerBase.renderer.bounds.min.y + preTtoolPos;
+		BottomToolBarAnchor.pixelOffset.y = FooterBannerBase.renderer.bounds.max.y -  FooterBannerBase.renderer.bounds.min.y + preToolPos;
 	
 		BottomCursorBarAnchor.pixelOffset.y = FooterBannerBase.renderer.bounds.max.y -  FooterBannerBase.renderer.bounds.min.y +preCursorPos;
 
