@@ -23,7 +23,7 @@ public class ManagerSt20 : MonoBehaviour
 	/// Starts true because the chalice begins placed; picking it up clears it and disables the
 	/// buttons.
 	/// </summary>
-	bool ChaliseSetFlg = true;
+	bool ChalisSetFlg = true;
 	public GameObject ChalisUpObj;
 	public GameObject ChalisSSObj;
 	public tk2dSprite[] ChalisWater1Sprite;
@@ -85,7 +85,7 @@ public class ManagerSt20 : MonoBehaviour
 		IM.ItemGet(1);
 		ChalisUpObj.SetActive(false);
 		ChalisSSObj.renderer.enabled = false;
-		ChaliseSetFlg = false;
+		ChalisSetFlg = false;
 		}
 
 	if(GimmicName == "Cover")
@@ -170,13 +170,13 @@ public class ManagerSt20 : MonoBehaviour
 		ChalisUpFlg = false;
 
 		IM.UseItemViewDisable("item_chalis_s");
-		ChaliseSetFlg = true;
+		ChalisSetFlg = true;
 		}
 	}
 
 	IEnumerator BtnAction(int Num)
 	{
-	if(ChaliseSetFlg)
+	if(ChalisSetFlg)
 		{
 		AudioController.Play("uiボタンとテンキー");
 		BtnCnt++;
