@@ -16,7 +16,7 @@ namespace UnityEngine
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
 		// A destroyed object compares equal to null and tests false, as in the engine.
-		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
+		public static implicit operator bool(Object o) { return Alive(o); }
 		public static bool operator ==(Object a, Object b) { return Alive(a) == Alive(b) && (!Alive(a) || ReferenceEquals(a, b)); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
